@@ -1,0 +1,21 @@
+using UnityEngine;
+using Singletons;
+using Tiles;
+
+namespace Tiles
+{
+    [CreateAssetMenu(menuName = "Syrano/ExtraLifeTile", fileName = "ExtraLifeTile")]
+    public class ExtraLifeTile : BasicTile
+    {
+        public override MovementStrategy GetMovementStrategy(Vector3Int position, Vector3Int direction)
+        {
+            return MovementStrategy.MoveNext;
+        }
+
+        public override void OnEnter(Vector3Int position, Vector3Int direction)
+        {
+            // Picking this up only removes the tile; nothing in the shown code adds moves.
+            MapController.Current.SetObjectsTile(position, null);
+        }
+    }
+}
