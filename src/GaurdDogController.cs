@@ -99,6 +99,7 @@ public class GaurdDogController : MonoBehaviour
         }
                 
         _gameplayStatics.Player.Stop();
+        _gameplayStatics.Player.Die();
     }
     
     /// <summary>
