@@ -38,8 +38,7 @@ public static class Program
     /// </summary>
     public static bool Command(string[] words)
     {
-        var number = 0f;
-        var hasNumber = float.TryParse(words.Last(), NumberStyles.Float, CultureInfo.InvariantCulture, out number);
+        var hasNumber = float.TryParse(words.Last(), NumberStyles.Float, CultureInfo.InvariantCulture, out var number);
         switch (words[0])
         {
             case "up":

@@ -128,7 +128,7 @@ namespace UnityEngine
 
         private static IEnumerable<MonoBehaviour> Behaviours()
         {
-            return objects.ToList().SelectMany(g => g.components).OfType<MonoBehaviour>();
+            return objects.SelectMany(g => g.components).OfType<MonoBehaviour>();
         }
 
         private static bool Live(MonoBehaviour behaviour)

@@ -32,7 +32,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene()
         {
-            return new Scene { buildIndex = _active, name = _active < 0 ? "" : Name(_active) };
+            return new Scene { buildIndex = _active, name = _active < 0 ? "" : Name(Scenes[_active].path) };
         }
 
         public static void LoadScene(int sceneBuildIndex)
@@ -69,9 +69,9 @@ namespace UnityEngine.SceneManagement
             Engine.Build(Scenes[_active].build);
         }
 
-        private static string Name(int index) => Path.GetFileNameWithoutExtension(Scenes[index].path);
+        private static string Name(string path) => Path.GetFileNameWithoutExtension(path);
 
-        private static int IndexOf(string nameOrPath) => Scenes.FindIndex(s => s.path == nameOrPath || Path.GetFileNameWithoutExtension(s.path) == nameOrPath);
+        private static int IndexOf(string nameOrPath) => Scenes.FindIndex(s => s.path == nameOrPath || Name(s.path) == nameOrPath);
     }
 
     public static class SceneUtility
