@@ -13,8 +13,7 @@ public class GameAudio : MonoBehaviour
     private void Awake()
     {
         _gameplayStatics = GameplayStatics.Instance;
-        // Only the first instance registers. A duplicate destroys itself but still clears the
-        // registration in OnDestroy.
+        // Only the first instance registers. A duplicate destroys itself.
         if (_gameplayStatics.GameAudio != null)
         {
             Debug.LogError("Multiple game audio!");
@@ -30,7 +29,8 @@ public class GameAudio : MonoBehaviour
 
     private void OnDestroy()
     {
-        _gameplayStatics.GameAudio = null;
+        if (_gameplayStatics.GameAudio == this)
+            _gameplayStatics.GameAudio = null;
     }
 
     public void PlayOneShot(AudioClip clip, float volume = 1)

@@ -40,7 +40,8 @@ public class HUDController : MonoBehaviour
     
     private void OnDestroy()
     {
-        _gameplayStatics.HUDController = null;
+        if (_gameplayStatics.HUDController == this)
+            _gameplayStatics.HUDController = null;
     }
 
     private void Start()

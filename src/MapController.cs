@@ -30,8 +30,7 @@ public class MapController : MonoBehaviour
     private void Awake()
     {
         _gameplayStatics = GameplayStatics.Instance;
-        // A second map destroys itself, keeping the first registered. Its OnDestroy still runs and
-        // clears CurrentGameMap, so the first map is unregistered too.
+        // A second map destroys itself, keeping the first registered.
         if (_gameplayStatics.CurrentGameMap != null)
         {
             Debug.LogError("Multiple game map!");
@@ -44,7 +43,8 @@ public class MapController : MonoBehaviour
 
     private void OnDestroy()
     {
-        _gameplayStatics.CurrentGameMap = null;
+        if (_gameplayStatics.CurrentGameMap == this)
+            _gameplayStatics.CurrentGameMap = null;
     }
 
     public Vector3 GetCellWorldAnchor(Vector3Int position)

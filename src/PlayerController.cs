@@ -58,7 +58,7 @@ public class PlayerController : MonoBehaviour
                     UpdateNumberOfMoves();
                     _gameplayStatics.OnPlayerFinishMoving();
                 }
-                else
+                else if (!RestartEffect.isPlaying)
                 {
                     _gameplayStatics.PlayOneShot(CantRollSound);
                 }
@@ -93,7 +93,7 @@ public class PlayerController : MonoBehaviour
 
     /// <summary>
     /// Swipe listeners are added before the duplicate check. A destroyed duplicate still removes
-    /// them in OnDestroy, but it also clears the registered Player there.
+    /// them in OnDestroy.
     /// </summary>
     private void Awake()
     {
@@ -131,7 +131,8 @@ public class PlayerController : MonoBehaviour
         _swipeDetector.onSwipeLeft.RemoveListener(OnSwipeLeft);
         _swipeDetector.onSwipeRight.RemoveListener(OnSwipeRight);
 
-        _gameplayStatics.Player = null;
+        if (_gameplayStatics.Player == this)
+            _gameplayStatics.Player = null;
     }
 
     private BasicTile.MovementStrategy GetNextTileMovementStrategy(Vector3Int direction)
@@ -380,9 +381,9 @@ public class PlayerController : MonoBehaviour
 
     private IEnumerator RestartCoroutine()
     {
+        RestartEffect.Play();
         IsMoving = false;
         _gameplayStatics.PlayOneShot(PoofSound);
-        RestartEffect.Play();
         _spriteRenderer.enabled = false;
         // The reload waits for the poof particle effect to finish so it is visible.
         yield return new WaitUntil(() => !RestartEffect.isPlaying);

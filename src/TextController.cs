@@ -37,7 +37,9 @@ public class TextController : MonoBehaviour
 
     private void OnDestroy()
     {
-        _gameplayStatics.TextController = null;
+        _gameplayStatics.onPlayerFinishMoving.RemoveListener(OnPlayerFinishMoving);
+        if (_gameplayStatics.TextController == this)
+            _gameplayStatics.TextController = null;
     }
 
     private void Start()

@@ -1,7 +1,11 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using MapAnnotations;
+using Singletons;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.Tilemaps;
 using UnityEngine.UI;
 using Xunit;
@@ -316,6 +320,9 @@ public class JobTests
         Assert.NotNull(GameObject.Find("SwipeHint"));
         Roll("right");
         Assert.Null(GameObject.Find("SwipeHint"));
+        // The hint's listener goes with it and does not pile up on the swipe across scenes.
+        var calls = typeof(UnityEventBase<UnityAction>).GetField("_calls", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.DoesNotContain((List<UnityAction>)calls.GetValue(SwipeDetectorSingleton.Instance.onSwipeRight), call => call.Target is SwipeHint);
     }
 
     [Fact]
