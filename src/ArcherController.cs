@@ -203,10 +203,10 @@ public class ArcherController : MonoBehaviour
             (tile, arrowPosition) =>
             {
                 var gameMap = MapController.Current;
-                var a = Mathf.Atan2(Facing.y, Facing.x);
+                var angle = Mathf.Atan2(Facing.y, Facing.x);
                 // The arrow flies for 0.2 s and the player dies only when it arrives; KillPlayer
                 // stops the player right away.
-                Instantiate(arrowPrefab, gameMap.GetCellWorldAnchor(Position), Quaternion.Euler(0, 0, a * Mathf.Rad2Deg))
+                Instantiate(arrowPrefab, gameMap.GetCellWorldAnchor(Position), Quaternion.Euler(0, 0, angle * Mathf.Rad2Deg))
                     .transform.DOMove(gameMap.GetCellWorldAnchor(arrowPosition), 0.2f)
                     .SetEase(Ease.Linear).OnComplete(_gameplayStatics.Player.Die);
                 

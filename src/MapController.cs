@@ -100,10 +100,10 @@ public class MapController : MonoBehaviour
     /// </summary>
     public Vector3Int? GetTargetPosition(Vector3Int from)
     {
-        foreach (var t in connections)
+        foreach (var connection in connections)
         {
-            if (t.from == from)
-                return t.to;
+            if (connection.from == from)
+                return connection.to;
         }
 
         return null;

@@ -55,11 +55,11 @@ namespace Tiles
                         
                         return MovementStrategy.StopOn;
                     
-                    case BreakableFloorBrokenTile breakableFloorBrokenTile:
+                    case BreakableFloorBrokenTile brokenTile:
                     
                         MoveBox(position, direction);
                         
-                        breakableFloorBrokenTile.OnExit(position + direction, direction);
+                        brokenTile.OnExit(position + direction, direction);
                         
                         return MovementStrategy.StopOn;
                     
@@ -82,7 +82,7 @@ namespace Tiles
 
                         return MovementStrategy.StopOn;
                     
-                    case BoxFloorTile boxFloorTile:
+                    case BoxFloorTile _:
                         MoveBox(position, direction);
 
                         return MovementStrategy.StopOn;
