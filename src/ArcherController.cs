@@ -199,7 +199,7 @@ public class ArcherController : MonoBehaviour
         UpdateAttackRange();
 
         Raycast(ShootStopCondition,
-            (tile, arrowPosition) => (playerPosition == arrowPosition),
+            (tile, arrowPosition) => playerPosition == arrowPosition,
             (tile, arrowPosition) =>
             {
                 var gameMap = MapController.Current;

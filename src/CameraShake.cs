@@ -21,7 +21,7 @@ public class CameraShake : MonoBehaviour
    {
       if (shakeDuration > 0)
       {
-         Vector3 NewPosition = new Vector3(0, 0, 0); 
+         Vector3 NewPosition = Vector3.zero;
          // The offset is uniform within plus or minus half of maxShakeOffset. For example, 0.4
          // gives offsets in the range [-0.2, 0.2].
          NewPosition.x = Random.Range(maxShakeOffset / -2, maxShakeOffset / 2);

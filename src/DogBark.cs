@@ -21,19 +21,15 @@ public class DogBark : MonoBehaviour
     /// </summary>
     private static T RandomChoice<T>(IReadOnlyList<T> clips)
     {
-        var n = clips.Count;
-        var index = Random.Next(n);
-        return clips[index];
+        return clips[Random.Next(clips.Count)];
     }
     /// <summary>
     /// Returns null on an empty list so the caller can tell "nothing to pick" from a real position.
     /// </summary>
     private static Vector3? RandomChoice(IReadOnlyList<Vector3> items)
     {
-        var n = items.Count;
-        if (n == 0) return null;
-        var index = Random.Next(n);
-        return items[index];
+        if (items.Count == 0) return null;
+        return items[Random.Next(items.Count)];
     }
 
     private static IEnumerable<Vector3> FindPositionsOfType<T>() where T : MonoBehaviour

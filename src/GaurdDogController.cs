@@ -37,12 +37,9 @@ public class GaurdDogController : MonoBehaviour
         rightDir = new Vector3Int(Direction.y, -Direction.x, Direction.z);
         
         var gameMap = _gameplayStatics.CurrentGameMap;
-        var warningPos = Position + Direction;
-        _dangerHints.Add(Instantiate(dangerHintPrefab, gameMap.GetCellWorldAnchor(warningPos), Quaternion.identity));
-        var warningPos1 = Position + leftDir;
-        _dangerHints.Add(Instantiate(dangerHintPrefab, gameMap.GetCellWorldAnchor(warningPos1), Quaternion.identity));
-        var warningPos2 = Position + rightDir;
-        _dangerHints.Add(Instantiate(dangerHintPrefab, gameMap.GetCellWorldAnchor(warningPos2), Quaternion.identity));
+        _dangerHints.Add(Instantiate(dangerHintPrefab, gameMap.GetCellWorldAnchor(Position + Direction), Quaternion.identity));
+        _dangerHints.Add(Instantiate(dangerHintPrefab, gameMap.GetCellWorldAnchor(Position + leftDir), Quaternion.identity));
+        _dangerHints.Add(Instantiate(dangerHintPrefab, gameMap.GetCellWorldAnchor(Position + rightDir), Quaternion.identity));
     }
 
     private void OnDestroy()

@@ -268,7 +268,7 @@ public class PlayerController : MonoBehaviour
             default:
                 Debug.LogError("unknown movement strategy");
                 break;
-        };
+        }
     }
 
     #endregion
@@ -307,9 +307,7 @@ public class PlayerController : MonoBehaviour
         // No move is charged while the restart effect plays, because RestartCoroutine sets
         // IsMoving to false, which would otherwise count a move.
         if (RestartEffect.isPlaying) return;
-        var levelSettings = _gameplayStatics.CurrentLevelSettings;
-        levelSettings.GetRemainingPlayerMoves();
-        levelSettings.UpdateRemainingPlayerMoves();
+        _gameplayStatics.CurrentLevelSettings.UpdateRemainingPlayerMoves();
         shaker.shakeCamera(movementShakeFactor,movementShakeTimer);
         _gameplayStatics.PlayOneShot(BombTickSound);
         if (InDanger && !_winning)
