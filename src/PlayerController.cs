@@ -322,7 +322,7 @@ public class PlayerController : MonoBehaviour
 
     #endregion
 
-    #region Swipe callsbacks
+    #region Swipe callbacks
 
     private void OnSwipeUp()
     {

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>
-/// The class name differs from its file name.
-/// </summary>
 public class SceneLoader : MonoBehaviour
 {
     public void LoadScene(string sceneName)

@@ -14,7 +14,7 @@ namespace Tiles
 
         public override void OnEnter(Vector3Int position, Vector3Int direction)
         {
-            // Picking this up only removes the tile; nothing in the shown code adds moves.
+            // Picking this up only removes the tile; it adds no moves.
             MapController.Current.SetObjectsTile(position, null);
         }
     }
